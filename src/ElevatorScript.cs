@@ -80,6 +80,7 @@ public class ElevatorScript : MonoBehaviour, Velocitor
                     curridx = 0;
                 }
                 currentDelay = delayBeforeMove;
+                nextPoint = delayBeforeMove <= 0;
             }
         }
     }

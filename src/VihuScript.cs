@@ -51,8 +51,7 @@ public class VihuScript : MonoBehaviour {
 			flipo=1;
 		}
 
-		// Multiplies the current scale, so the sprite flips each frame while flipo is -1.
-		transform.localScale = new Vector3 (transform.localScale.x * flipo, transform.localScale.y, transform.localScale.z);
+		transform.localScale = new Vector3 (Mathf.Abs (transform.localScale.x) * flipo, transform.localScale.y, transform.localScale.z);
 	}
 
 	void OnCollisionStay2D(Collision2D collision){
