@@ -54,6 +54,7 @@ public static class Program
             }
             Console.WriteLine(Status(heard));
         }
+        SceneManager.sceneLoaded -= Level.Build;
     }
 
     static string Status(Dictionary<AudioSource, int> heard)
