@@ -31,14 +31,17 @@ namespace UnityEngine
             {
                 foreach (Component c in o.components.ToArray())
                 {
-                    if (c is MonoBehaviour b && b.awoken && !b.started && Receives(b))
+                    if (c is MonoBehaviour b && b.awoken)
                     {
-                        b.started = true;
-                        Send(b, "Start");
-                    }
-                    if (c is MonoBehaviour s && s.started)
-                    {
-                        behaviours.Add(s);
+                        if (!b.started && Receives(b))
+                        {
+                            b.started = true;
+                            Send(b, "Start");
+                        }
+                        if (b.started)
+                        {
+                            behaviours.Add(b);
+                        }
                     }
                 }
             }
