@@ -100,16 +100,16 @@ public class MusicPlayerScript : MonoBehaviour
                 // Two in three notes step by one place from the last; otherwise they jump by two.
                 if (lastnoteidx != -1 && (Random.Range(0,3) != 0))
                 {
-                    // Spins until a match exists; fewer than two or three notes, or no neighbour
-                    // at that distance, never ends.
-                    while (Mathf.Abs(note - lastnoteidx) != 1)
+                    // Draws until a neighbour comes up, where the last note has one.
+                    while (Mathf.Abs(note - lastnoteidx) != 1 && (lastnoteidx >= 1 || lastnoteidx + 1 < notes.Length))
                     {
                         note = Random.Range(0, notes.Length);
                     }
                 } else
                 {
-                    // The first note also goes here, needing index 1 while lastnoteidx is -1.
-                    while (Mathf.Abs(note - lastnoteidx) != 2)
+                    // The first note also goes here, so it is index 1 while lastnoteidx is -1. With no
+                    // note two places away, the random note stands.
+                    while (Mathf.Abs(note - lastnoteidx) != 2 && (lastnoteidx >= 2 || lastnoteidx + 2 < notes.Length))
                     {
                         note = Random.Range(0, notes.Length);
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -43,6 +44,28 @@ public class AudioTests
             Assert.InRange(melody[i].time - melody[i - 1].time, shortest, longest);
             Assert.InRange(Math.Abs(melody[i].note - melody[i - 1].note), 1, 2);
         }
+    }
+
+    [Fact]
+    public void AnInstrumentOfThreeNotesKeepsPlaying()
+    {
+        Play.Fresh();
+        Level.Ground(0, -0.5f, 40, 1);
+        GameObject player = Level.Player(0, 0, KeyCode.A, KeyCode.D, KeyCode.W, KeyCode.S);
+        player.GetComponent<MusicPlayerScript>().notes = Level.notes.Take(3).ToArray();
+        Play.Frames(5);
+        AudioSource source = player.GetComponent<AudioSource>();
+        bool ended = Task.Run(() =>
+        {
+            for (int jump = 0; jump < 20; jump++)
+            {
+                Play.Tap(KeyCode.W);
+                Play.Frames(60);
+            }
+        }).Wait(TimeSpan.FromSeconds(30));
+        Assert.True(ended);
+        Assert.InRange(source.played.Count, 60, 100);
+        Assert.All(source.played, clip => Assert.Matches("^sounds/piano/[cde]/", clip.name));
     }
 
     [Fact]
