@@ -23,7 +23,7 @@ public class AudioController : MonoBehaviour
         // 0.0005 takes 2000.
         if (fadeout && GetComponent<AudioSource>().volume > 0)
         {
-            GetComponent<AudioSource>().volume = (Mathf.MoveTowards(GetComponent<AudioSource>().volume, 0, 0.01f));
+            GetComponent<AudioSource>().volume = Mathf.MoveTowards(GetComponent<AudioSource>().volume, 0, 0.01f);
         }
         else
         {
@@ -39,7 +39,7 @@ public class AudioController : MonoBehaviour
 
         if (fadein && GetComponent<AudioSource>().volume < 1)
         {
-            GetComponent<AudioSource>().volume = (Mathf.MoveTowards(GetComponent<AudioSource>().volume, 1, 0.0005f));
+            GetComponent<AudioSource>().volume = Mathf.MoveTowards(GetComponent<AudioSource>().volume, 1, 0.0005f);
         }
         else
         {

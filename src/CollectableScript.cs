@@ -14,7 +14,7 @@ public class CollectableScript : MonoBehaviour
     {
         taken = false;
 
-        sRenderer = (GetComponent<SpriteRenderer>());
+        sRenderer = GetComponent<SpriteRenderer>();
         color = sRenderer.color;
         alphaTarget = 0;
     }

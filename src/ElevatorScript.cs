@@ -66,7 +66,7 @@ public class ElevatorScript : MonoBehaviour, Velocitor
             Vector3 last = transform.position;
             // Dividing by the larger axis component makes speed the per-step move along the
             // dominant axis, so diagonals cover more distance.
-            Vector3 lastfix = Vector3.MoveTowards(transform.position, position, (speed) / maxelement);
+            Vector3 lastfix = Vector3.MoveTowards(transform.position, position, speed / maxelement);
             GetComponent<Rigidbody2D>().MovePosition(lastfix);
             // Stored so riders can read this step's displacement.
             lastmove = lastfix - last;

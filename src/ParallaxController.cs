@@ -48,7 +48,7 @@ public class ParallaxController : MonoBehaviour
         {
             // The camera's x as a fraction of the bound, negated: at x = bound the layer shifts by
             // -slack.
-            float percentage = (cameraPosition.x) / bound * -1;
+            float percentage = cameraPosition.x / bound * -1;
             Vector3 positionToGive = new Vector3(originalPosition.x + slack * percentage, originalPosition.y, originalPosition.z);
             tr.localPosition = positionToGive;
         }

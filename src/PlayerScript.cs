@@ -42,7 +42,7 @@ public class PlayerScript : MonoBehaviour
             {
                 // On ground the player moves 0.05 per frame directly, while lastmovevector builds
                 // up momentum for jumps.
-                GetComponent<Rigidbody2D>().MovePosition(transform.position + (Vector3.right) * movementkey * 0.05f);
+                GetComponent<Rigidbody2D>().MovePosition(transform.position + Vector3.right * movementkey * 0.05f);
                 lastmovevector = Mathf.MoveTowards(lastmovevector, movementkey, 0.1f);
             }
             else
@@ -114,7 +114,7 @@ public class PlayerScript : MonoBehaviour
                 float mover = 0.2f;
                 // Each step is shorter than the last: 0.2, then 0.2/1.4, and so on, giving a
                 // slowing rise.
-                GetComponent<Rigidbody2D>().MovePosition(transform.position + (Vector3.up) * mover / (1 + jumpmoved * 2) + lastmovevector * Vector3.right * 0.01f);
+                GetComponent<Rigidbody2D>().MovePosition(transform.position + Vector3.up * mover / (1 + jumpmoved * 2) + lastmovevector * Vector3.right * 0.01f);
                 jumpmoved += mover;
             }
         }

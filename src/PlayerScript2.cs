@@ -277,7 +277,7 @@ public class PlayerScript2 : MonoBehaviour {
 					// step, so the rise reaches zero after about 62 steps, though the 0.5 s limit
 					// switches to free fall first.
 					jumpmod2 = totjump / 2.2f * (1 - jumpmoved * 0.08f);
-					downingnorm = jumpmod2 / ((totjump / 2.2f));
+					downingnorm = jumpmod2 / (totjump / 2.2f);
 					GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.up * jumpmod2 + lastmovevector * Vector3.right * 0.01f);
 					jumpmoved += totjump;
 				}
@@ -340,7 +340,7 @@ public class PlayerScript2 : MonoBehaviour {
 	void OnCollisionStay2D(Collision2D collision){
 
 		// Straight down plus two slightly slanted rays, so ground is found near edges.
-		Vector3[] kata = new Vector3[]{Vector2.down,(new Vector2(-0.075f,-1)),(new Vector2(0.075f,-1))};
+		Vector3[] kata = new Vector3[]{Vector2.down,new Vector2(-0.075f,-1),new Vector2(0.075f,-1)};
 
 		List<RaycastHit2D> hittutleft = new List<RaycastHit2D>();
 		
@@ -348,10 +348,7 @@ public class PlayerScript2 : MonoBehaviour {
 			hittutleft.Add(Physics2D.Raycast (transform.position, ve, 0.5f, 1 << LayerMask.NameToLayer ("Ground")));
 		}
 
-		string stri = "";
-		
 		foreach (var hoy in hittutleft) {
-			stri += hoy.normal.ToString () + "\t";
 			// Only surfaces facing at least 60 degrees up count as ground.
 			if (hoy && Vector2.Dot(hoy.normal, Vector2.up) >= 0.5f) {
 

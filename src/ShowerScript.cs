@@ -23,7 +23,7 @@ public class ShowerScript : MonoBehaviour {
 		}
 
 		// The circle child is scaled for a sprite of diameter 5, so radius 4 gives scale 1.6.
-		transform.GetChild (0).transform.localScale = new Vector3(myRadius * 2f/5, myRadius * 2f/5, 1);
+		transform.GetChild (0).localScale = new Vector3(myRadius * 2f/5, myRadius * 2f/5, 1);
 	}
 
 	public void GrowCircle(){
