@@ -29,9 +29,9 @@ public class PlayerScript2 : MonoBehaviour {
 	bool leftground;
 	bool rightground;
 
-	Animator aniharva;
+	Animator animator;
 
-	bool gotsthemanims;
+	bool hasanimator;
 
 	GameObject freefallbound;
 
@@ -54,11 +54,11 @@ public class PlayerScript2 : MonoBehaviour {
 		freefallbound = GameObject.Find ("FreeFallBound");
 		touchtime = Time.time;
 
-		Animator[] anis = transform.GetComponentsInChildren<Animator> ();
+		Animator[] animators = transform.GetComponentsInChildren<Animator> ();
 		
-		if(anis.Length==1){
-			aniharva = anis[0];
-			gotsthemanims = true;
+		if(animators.Length==1){
+			animator = animators[0];
+			hasanimator = true;
 		}
 	}
 
@@ -222,20 +222,20 @@ public class PlayerScript2 : MonoBehaviour {
 
 		if (!jumping && !freefall) {
 
-			float jumpmod = dir * 5;
+			float groundspeed = dir * 5;
 
 			if (movementstartedfromzero && Time.time - movementstartfromzerotime < 0.6f) {
 				// After a stop, ground speed ramps linearly from zero to full over 0.6 s; at 0.3 s
 				// it is dir*2.5.
-				jumpmod = dir * 5 * (Time.time - movementstartfromzerotime) / 0.6f;
+				groundspeed = dir * 5 * (Time.time - movementstartfromzerotime) / 0.6f;
 			}
-			lastactualxspeed = jumpmod;
+			lastactualxspeed = groundspeed;
 			// Keeps the air momentum no larger than the actual ground speed, so a jump carries
 			// only the speed really reached.
 			if(Mathf.Abs(lastmovevector) > Mathf.Abs (lastactualxspeed)){
 				lastmovevector = lastactualxspeed;
 			}
-			GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.right * jumpmod * 0.01f + extravel);
+			GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.right * groundspeed * 0.01f + extravel);
 		}
 
 		// Ground contact is refreshed by OnCollisionStay2D through CancelFall; without contact for
@@ -260,7 +260,7 @@ public class PlayerScript2 : MonoBehaviour {
 			}
 		}
 
-		float jumpmod2 = 0;
+		float ystep = 0;
 
 		downingnorm = 0;
 
@@ -276,9 +276,9 @@ public class PlayerScript2 : MonoBehaviour {
 					// Each step rises 0.2/2.2 times (1 - 0.08*jumpmoved); jumpmoved grows 0.2 per
 					// step, so the rise reaches zero after about 62 steps, though the 0.5 s limit
 					// switches to free fall first.
-					jumpmod2 = totjump / 2.2f * (1 - jumpmoved * 0.08f);
-					downingnorm = jumpmod2 / (totjump / 2.2f);
-					GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.up * jumpmod2 + lastmovevector * Vector3.right * 0.01f);
+					ystep = totjump / 2.2f * (1 - jumpmoved * 0.08f);
+					downingnorm = ystep / (totjump / 2.2f);
+					GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.up * ystep + lastmovevector * Vector3.right * 0.01f);
 					jumpmoved += totjump;
 				}
 
@@ -296,10 +296,10 @@ public class PlayerScript2 : MonoBehaviour {
 					lastys.RemoveAt (0);
 				}
 
-				jumpmod2 = -fallspeed;
+				ystep = -fallspeed;
 				// Normalised so full fall speed gives -1 for the animator.
-				downingnorm = jumpmod2/0.07f;
-				GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.up * jumpmod2 + lastmovevector * Vector3.right * 0.01f);
+				downingnorm = ystep/0.07f;
+				GetComponent<Rigidbody2D> ().MovePosition (transform.position + Vector3.up * ystep + lastmovevector * Vector3.right * 0.01f);
 
 				// Once falling faster than 0.025, if the last five heights dropped less than two
 				// steps' worth, the body is blocked by something, so the fall is treated as a
@@ -313,13 +313,13 @@ public class PlayerScript2 : MonoBehaviour {
 
 		}
 
-		if (gotsthemanims) {
-			aniharva.SetBool ("inAir", !currentlyonground && Mathf.Abs (downingnorm) > 0.07f);
+		if (hasanimator) {
+			animator.SetBool ("inAir", !currentlyonground && Mathf.Abs (downingnorm) > 0.07f);
 			inair = !currentlyonground && Mathf.Abs (downingnorm) > 0.07f;
 			if(!freefall && !jumping){
-				aniharva.SetFloat ("xSpeed", lastactualxspeed);
+				animator.SetFloat ("xSpeed", lastactualxspeed);
 			}else{
-				aniharva.SetFloat("xSpeed", dir);
+				animator.SetFloat("xSpeed", dir);
 			}
 			if (Mathf.Abs (downingnorm) > 0.07f ) {
 			
@@ -330,9 +330,9 @@ public class PlayerScript2 : MonoBehaviour {
 					downnow = 1;
 				}
 			
-				aniharva.SetFloat ("ySpeed", downnow);
+				animator.SetFloat ("ySpeed", downnow);
 			} else {
-				aniharva.SetFloat ("ySpeed", 0);
+				animator.SetFloat ("ySpeed", 0);
 			}
 		}
 	}
@@ -340,32 +340,32 @@ public class PlayerScript2 : MonoBehaviour {
 	void OnCollisionStay2D(Collision2D collision){
 
 		// Straight down plus two slightly slanted rays, so ground is found near edges.
-		Vector3[] kata = new Vector3[]{Vector2.down,new Vector2(-0.075f,-1),new Vector2(0.075f,-1)};
+		Vector3[] directions = new Vector3[]{Vector2.down,new Vector2(-0.075f,-1),new Vector2(0.075f,-1)};
 
-		List<RaycastHit2D> hittutleft = new List<RaycastHit2D>();
+		List<RaycastHit2D> hits = new List<RaycastHit2D>();
 		
-		foreach (Vector3 ve in kata) {
-			hittutleft.Add(Physics2D.Raycast (transform.position, ve, 0.5f, 1 << LayerMask.NameToLayer ("Ground")));
+		foreach (Vector3 direction in directions) {
+			hits.Add(Physics2D.Raycast (transform.position, direction, 0.5f, 1 << LayerMask.NameToLayer ("Ground")));
 		}
 
-		foreach (var hoy in hittutleft) {
+		foreach (var hit in hits) {
 			// Only surfaces facing at least 60 degrees up count as ground.
-			if (hoy && Vector2.Dot(hoy.normal, Vector2.up) >= 0.5f) {
+			if (hit && Vector2.Dot(hit.normal, Vector2.up) >= 0.5f) {
 
 				CancelFall ();
 				currentlyonground = true;
-				if (hoy.collider.gameObject.GetComponent<Velocitor> () != null) {
-					currentground = hoy.collider.gameObject;
+				if (hit.collider.gameObject.GetComponent<Velocitor> () != null) {
+					currentground = hit.collider.gameObject;
 				}
 			}
 		}
 
 		// Hitting a ceiling while rising ends the jump at once.
 		if (jumping) {
-			RaycastHit2D hitright = Physics2D.Raycast (transform.position, Vector2.up, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			RaycastHit2D hitright2 = Physics2D.Raycast (transform.position, Vector2.up + Vector2.right * 0.05f, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			RaycastHit2D hitright3 = Physics2D.Raycast (transform.position, Vector2.up - Vector2.right * 0.05f, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
-			if (hitright || hitright2 || hitright3) {
+			RaycastHit2D hitup = Physics2D.Raycast (transform.position, Vector2.up, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			RaycastHit2D hitupright = Physics2D.Raycast (transform.position, Vector2.up + Vector2.right * 0.05f, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			RaycastHit2D hitupleft = Physics2D.Raycast (transform.position, Vector2.up - Vector2.right * 0.05f, 0.15f, 1 << LayerMask.NameToLayer ("Ground"));
+			if (hitup || hitupright || hitupleft) {
 				FreeFall();
 			}
 		}
