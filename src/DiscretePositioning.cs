@@ -18,12 +18,12 @@ public class DiscretePositioning : MonoBehaviour
             {
                 return;
             }
-            Vector3 FromTopLeft = new Vector3(transform.position.x - phase.x, transform.position.y - phase.y, transform.position.z);
+            Vector3 fromPhase = new Vector3(transform.position.x - phase.x, transform.position.y - phase.y, transform.position.z);
 
             // Snaps to the nearest phase + k*mod; with phase 0.5 and mod 1, x = 2.3 becomes 2.5.
-            Vector3 calcloned = new Vector3(Mathf.Round(FromTopLeft.x / mod.x) * mod.x + phase.x, Mathf.Round(FromTopLeft.y / mod.y) * mod.y + phase.y, FromTopLeft.z);
+            Vector3 snapped = new Vector3(Mathf.Round(fromPhase.x / mod.x) * mod.x + phase.x, Mathf.Round(fromPhase.y / mod.y) * mod.y + phase.y, fromPhase.z);
 
-            transform.position = calcloned;
+            transform.position = snapped;
         }
     }
 }

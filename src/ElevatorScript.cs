@@ -60,16 +60,16 @@ public class ElevatorScript : MonoBehaviour, Velocitor
             }
 
             Vector3 position = positions[moveto].transform.position + offset;
-            Vector3 vectored = (position - transform.position).normalized;
-            float maxelement = Mathf.Max(Mathf.Abs(vectored.x), Mathf.Abs(vectored.y));
+            Vector3 direction = (position - transform.position).normalized;
+            float maxelement = Mathf.Max(Mathf.Abs(direction.x), Mathf.Abs(direction.y));
 
             Vector3 last = transform.position;
             // Dividing by the larger axis component makes speed the per-step move along the
             // dominant axis, so diagonals cover more distance.
-            Vector3 lastfix = Vector3.MoveTowards(transform.position, position, speed / maxelement);
-            GetComponent<Rigidbody2D>().MovePosition(lastfix);
+            Vector3 next = Vector3.MoveTowards(transform.position, position, speed / maxelement);
+            GetComponent<Rigidbody2D>().MovePosition(next);
             // Stored so riders can read this step's displacement.
-            lastmove = lastfix - last;
+            lastmove = next - last;
 
             if (Vector2.Distance(transform.position, position) < 0.1f)
             {

@@ -31,9 +31,9 @@ public class EndScript : MonoBehaviour
     public void FixedUpdate()
     {
         // The exit opens once no object tagged "Collectable" remains.
-        bool isorbs = GameObject.FindGameObjectsWithTag("Collectable").Length != 0;
+        bool orbsleft = GameObject.FindGameObjectsWithTag("Collectable").Length != 0;
 
-        if (!appeared && !isorbs)
+        if (!appeared && !orbsleft)
         {
             GetComponent<SpriteRenderer>().enabled = true;
             GetComponent<Animator>().SetTrigger("open");
@@ -45,7 +45,7 @@ public class EndScript : MonoBehaviour
         }
 
         // Both players must be inside at the same time; leaving clears a slot.
-        if (entereds[0] != null && entereds[1] != null && !isorbs && !finished)
+        if (entereds[0] != null && entereds[1] != null && !orbsleft && !finished)
         {
             foreach(PlayerScript2 ps in entereds)
             {

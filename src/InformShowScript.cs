@@ -28,9 +28,9 @@ public class InformShowScript : MonoBehaviour, InformShow
         renderers = transform.parent.GetComponentsInChildren<SpriteRenderer>();
         originalColors = new Color[renderers.Length];
 
-        for(int uman = 0;uman < renderers.Length; uman++)
+        for(int i = 0;i < renderers.Length; i++)
         {
-            originalColors[uman] = renderers[uman].color;
+            originalColors[i] = renderers[i].color;
         }
     }
 
@@ -69,9 +69,9 @@ public class InformShowScript : MonoBehaviour, InformShow
             active = true;
         }
 
-        for(int uman = 0; uman < renderers.Length; uman++)
+        for(int i = 0; i < renderers.Length; i++)
         {
-            renderers[uman].color = new Color(originalColors[uman].r, originalColors[uman].g, originalColors[uman].b, status);
+            renderers[i].color = new Color(originalColors[i].r, originalColors[i].g, originalColors[i].b, status);
         }
 
         if (active)

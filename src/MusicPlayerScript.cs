@@ -4,7 +4,7 @@ using UnityEngine;
 public class MusicPlayerScript : MonoBehaviour
 {
     public int status;
-    AudioSource aso;
+    AudioSource source;
 
     int toplay;
     float lastplayed;
@@ -26,7 +26,7 @@ public class MusicPlayerScript : MonoBehaviour
     public void Awake()
     {
         waits = new List<float>();
-        aso = GetComponent<AudioSource>();
+        source = GetComponent<AudioSource>();
         lastnoteidx = -1;
         lastphrasingidx = -1;
     }
@@ -80,10 +80,10 @@ public class MusicPlayerScript : MonoBehaviour
         return notes[note];
     }
 
-    private AudioClip GetClip(string basse, string notte, string typpe)
+    private AudioClip GetClip(string instrumentname, string notename, string phrasing)
     {
         // Clips are loaded from Resources at "sounds/instrument/note/phrasing".
-        return Resources.Load<AudioClip>("sounds/" + basse + '/' + notte + '/' + typpe);
+        return Resources.Load<AudioClip>("sounds/" + instrumentname + '/' + notename + '/' + phrasing);
     }
 
     public void Update()
@@ -123,7 +123,7 @@ public class MusicPlayerScript : MonoBehaviour
                 }
                 lastphrasingidx = phr;
                 AudioClip clip = GetClip(instrument, NoteToWord(note),phrasings[phr]);
-                aso.PlayOneShot(clip, 1.0f);
+                source.PlayOneShot(clip, 1.0f);
             }
         }
     }

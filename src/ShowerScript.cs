@@ -3,14 +3,14 @@ using UnityEngine;
 public class ShowerScript : MonoBehaviour {
 
 	public string myLayer;
-	LayerMask myLay;
+	LayerMask myMask;
 	public float myRadius;
 
 	public void Awake(){
-		myLay = 1<<LayerMask.NameToLayer(myLayer);
+		myMask = 1<<LayerMask.NameToLayer(myLayer);
 	}
 	public void FixedUpdate(){
-		foreach(Collider2D c in Physics2D.OverlapCircleAll(transform.position, myRadius, myLay)){
+		foreach(Collider2D c in Physics2D.OverlapCircleAll(transform.position, myRadius, myMask)){
 			InformShow inf = null;
 
 			// A hit collider reaches InformShow on the first child of its parent.

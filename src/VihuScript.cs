@@ -7,10 +7,10 @@ public class VihuScript : MonoBehaviour {
 	bool onground;
 	float lastcolltime;
 
-	int flipo;
+	int facing;
 
 	public void Awake(){
-		flipo=1;
+		facing=1;
 	}
 
 
@@ -19,13 +19,13 @@ public class VihuScript : MonoBehaviour {
 		onground = Time.time - lastcolltime < 0.1f;
 
 		if (activ) {
-			GameObject[] pelis = GameObject.FindGameObjectsWithTag("Player");
+			GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
 			// Expects at least one object tagged Player; the nearest by squared distance is
 			// chased.
-			Vector3 nearest = pelis[0].transform.position;
+			Vector3 nearest = players[0].transform.position;
 
-			foreach(GameObject o in pelis){
+			foreach(GameObject o in players){
 				if((o.transform.position - transform.position).sqrMagnitude < (nearest - transform.position).sqrMagnitude){
 					nearest = o.transform.position;
 				}
@@ -45,13 +45,13 @@ public class VihuScript : MonoBehaviour {
 
 	public void Update(){
 		if (GetComponent<Rigidbody2D> ().velocity.x > 0.1f) {
-			flipo=-1;
+			facing=-1;
 		}
 		if (GetComponent<Rigidbody2D> ().velocity.x < -0.1f) {
-			flipo=1;
+			facing=1;
 		}
 
-		transform.localScale = new Vector3 (Mathf.Abs (transform.localScale.x) * flipo, transform.localScale.y, transform.localScale.z);
+		transform.localScale = new Vector3 (Mathf.Abs (transform.localScale.x) * facing, transform.localScale.y, transform.localScale.z);
 	}
 
 	void OnCollisionStay2D(Collision2D collision){
