@@ -4,9 +4,6 @@ public class VihuTriggerScript : MonoBehaviour, InformShow {
 
 	public float lastsee;
 
-	bool activ;
-	bool onground;
-	float lastcolltime;
 	public void Show(){
 		lastsee = Time.time;
 	}
